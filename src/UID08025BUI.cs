@@ -90,7 +90,7 @@ namespace Ixlelin.UserPanel
 					
 					this._UID08025BV.ZZPanels["UID08025B","lookup"] = _UID08025BV.ZZLookup;
 					
-					this._UID08025BV.ZZPanels["UID08025B","column"]	= _UID08025BV.ZZLookup;
+					this._UID08025BV.ZZPanels["UID08025B","column"]	= _UID08025BV.ZZWebOption;
 				}
 			}
 			else if(cDefined_Code == "PICKUP")
