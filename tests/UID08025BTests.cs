@@ -26,17 +26,18 @@ public class UID08025BTests
 	private const string Lines = "T1/A1/BOLT;T1/B2/NUT;T2/A1/PIN";
 	private static readonly string Site = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/'));
 	private static readonly Host App = (Host)ApplicationHost.CreateApplicationHost(typeof(Host), "/", Site);
+	private static readonly string Db = Path.Combine(Site, "App_Data", "UID08025B.test.db");
 
 	public UID08025BTests()
 	{
-		Directory.CreateDirectory(Path.Combine(Site, "App_Data"));
-		File.Delete(Path.Combine(Site, "App_Data", "UID08025B.test.db"));
+		Directory.CreateDirectory(Path.GetDirectoryName(Db));
+		File.Delete(Db);
 		Sql(File.ReadAllText("TMRDTLM.sql") + "INSERT INTO TMRDTLM (TM_NO,TM_DT,SERIAL_NO,ITEM_NO,REFX_NO) VALUES ('T1','A1',1,'BOLT','R7'),('T1','B2',2,'NUT','R9'),('T2','A1',1,'PIN','');");
 	}
 
 	private static string Sql(string sql)
 	{
-		using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(Site, "App_Data", "UID08025B.test.db")))
+		using (SqliteConnection c = new SqliteConnection("Data Source=" + Db))
 		{
 			c.Open();
 			return new SqliteCommand(sql, c).ExecuteScalar() as string;
