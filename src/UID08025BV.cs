@@ -161,9 +161,10 @@ namespace Ixlelin.UserPanel
 				string v = this.Field(p.Name);
 				p.SetValue(this._Entity, p.PropertyType == typeof(string) ? v : Convert.ChangeType(v == "" ? "0" : v, p.PropertyType, CultureInfo.InvariantCulture), null);
 			}
-			if (this.Field("DATA_STATUS_CODE") != "")
+			string cStatus = this.Field("DATA_STATUS_CODE");
+			if (cStatus != "")
 			{
-				this._Entity.DATA_STATUS_CODE = this.Field("DATA_STATUS_CODE");
+				this._Entity.DATA_STATUS_CODE = cStatus;
 			}
 		}
 
@@ -175,12 +176,13 @@ namespace Ixlelin.UserPanel
 
 		public void Render(HtmlTextWriter objTextWriter)
 		{
+			PropertyInfo[] aColumns = this._Entity.Mapped("TMRDTLM");
 			objTextWriter.Write("<!DOCTYPE html>\n<html><head><title>UID08025B</title></head><body>\n<form method=\"post\" action=\"UID08025B.aspx\">\n");
 			foreach (LogisticException lex in this._Exceptions)
 			{
 				objTextWriter.Write("<p class=\"error\">{0}: {1} ({2})</p>\n", this.Encode(lex.Name), this.Encode(lex.Logistic), this.Encode(lex.Refx));
 			}
-			foreach (PropertyInfo p in this._Entity.Mapped("TMRDTLM"))
+			foreach (PropertyInfo p in aColumns)
 			{
 				objTextWriter.Write("<label>{0} <input name=\"{0}\" value=\"{1}\"></label><br>\n", p.Name, this.Encode(p.GetValue(this._Entity, null)));
 			}
@@ -190,7 +192,7 @@ namespace Ixlelin.UserPanel
 			}
 			objTextWriter.Write("<label>Lookup <input name=\"ZZLookup\" value=\"{0}\"></label>\n<select name=\"ZZWebOption\">", this.Encode(this._ZZLookup));
 			this.Option(objTextWriter, "", "TM_DT");
-			foreach (PropertyInfo p in this._Entity.Mapped("TMRDTLM"))
+			foreach (PropertyInfo p in aColumns)
 			{
 				this.Option(objTextWriter, "TMRDTLM." + p.Name, p.Name);
 			}
