@@ -262,8 +262,8 @@ namespace Ixlelin.UserPanel
 			}
 			catch(LogisticException lex)
 			{
-				// Only a LogisticException reaches the view. Other exceptions are only traced.
-				// Neither is rethrown, so the page still renders.
+				// Both a LogisticException and any other exception reach the view. Neither is
+				// rethrown, so the page still renders and shows the error.
 				this._UID08025BV.Exceptions.Add(lex);
 				ZZTrace.Error(ZFILE_NAME, lex);
 				try{Trans.RollBack();}catch(Exception ex){ZZTrace.Error(ZFILE_NAME, ex);}
@@ -271,13 +271,15 @@ namespace Ixlelin.UserPanel
 			catch(Exception ex)
 			{
 				ZZTrace.Error(ZFILE_NAME, ex);
+				this._UID08025BV.Exceptions.Add(new LogisticException(base.ZZEventArgs, ex.Message, ex.GetType().Name));
 				// A failure during rollback is swallowed here, while the branch above traces it.
 				try{Trans.RollBack();}catch(Exception){}
 			}
 			finally
 			{	
-				// Close runs after a commit, after a rollback, and when neither happened.
-				Trans.Close();
+				// Close runs after a commit, after a rollback, and when neither happened, unless
+				// the context itself failed to open.
+				if (Trans != null) Trans.Close();
 				ZZTrace.Debug(ZFILE_NAME, "Finally");
 			}
 		}

@@ -128,6 +128,15 @@ public class UID08025BTests
 		Assert.Equal(Lines, Table());
 	}
 
+	[Fact]
+	public void DatabaseFailureShowsMessage()
+	{
+		Sql("DROP TABLE TMRDTLM");
+		Assert.Contains("<p class=\"error\">ADDNEW: ", Page("ZZEventArgs=ADDNEW&TM_NO=T1&TM_DT=C3"));
+		Directory.Delete(Path.GetDirectoryName(Db), true);
+		Assert.Contains("<p class=\"error\">ADDNEW: ", Page("ZZEventArgs=ADDNEW&TM_NO=T1&TM_DT=C3"));
+	}
+
 	[Theory]
 	[InlineData("ZZEventArgs=ADDNEW&TM_NO=T1&TM_DT=", "TM_DT: TM_DT must be filled")]
 	[InlineData("ZZEventArgs=ADDNEW&TM_NO=T1&TM_DT=A1", "KEY: A line with this key exists already (T1/A1)")]
