@@ -277,9 +277,8 @@ namespace Ixlelin.UserPanel
 			}
 			finally
 			{	
-				// Close runs after a commit, after a rollback, and when neither happened, unless
-				// the context itself failed to open.
-				if (Trans != null) Trans.Close();
+				// Close runs after a commit, after a rollback, and when neither happened.
+				Trans.Close();
 				ZZTrace.Debug(ZFILE_NAME, "Finally");
 			}
 		}

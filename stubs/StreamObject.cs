@@ -29,9 +29,9 @@ namespace Dot.StreamObject
 	}
 
 	/// <summary>
-	/// One connection to the connection string named dbName. When Writeable, commands run in a
-	/// transaction that Commit keeps and RollBack, or Close without a commit, undoes; a command
-	/// after a commit begins the next one.
+	/// One connection to the connection string named dbName, opened by the first command. When
+	/// Writeable, commands run in a transaction that Commit keeps and RollBack, or Close without a
+	/// commit, undoes; a command after a commit begins the next one.
 	/// </summary>
 	public class StreamContext
 	{
@@ -42,11 +42,11 @@ namespace Dot.StreamObject
 		public StreamContext(string dbName)
 		{
 			_Conn = new SqliteConnection(ConfigurationManager.ConnectionStrings[dbName].ConnectionString);
-			_Conn.Open();
 		}
 
 		private SqliteCommand Command(string sql, object[] values)
 		{
+			if (_Conn.State != ConnectionState.Open) _Conn.Open();
 			if (Writeable && _Tx == null) _Tx = _Conn.BeginTransaction();
 			SqliteCommand cmd = new SqliteCommand(sql, _Conn, _Tx);
 			for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
