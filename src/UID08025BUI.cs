@@ -289,7 +289,6 @@ namespace Ixlelin.UserPanel
 			_UID08025BV.OnInit(objHttpContext);
 
 			base.DbName   		=  _UID08025BV.DbName;
-			base.DbName   		=  _UID08025BV.DbName;
 			base.ZZEventArgs  	=  _UID08025BV.ZZEventArgs;
 			base.ZZVIEW_STATUS_CODE = _UID08025BV.ZZVIEW_STATUS_CODE;
 			_UID08025BM.ZZLOGON_ID	= _UID08025BV.ZZLOGON_ID;			
