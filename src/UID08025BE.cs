@@ -7,7 +7,7 @@ namespace Ixlelin.UserPanel
 {
 	/// <summary>
 	/// Detail-line entity. Properties mapped to TMRDTLM name that table's columns. The others carry
-	/// the mapping name "VARIABLE" as given.
+	/// the mapping name "VARIABLE".
 	/// </summary>
 	public	class UID08025BE:EntityObject		
 	{				
